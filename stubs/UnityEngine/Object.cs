@@ -81,8 +81,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool activeSelf => active;
-
         internal bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value) => active = value;
