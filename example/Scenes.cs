@@ -129,15 +129,14 @@ public static class Scenes
     /// <summary>
     /// Sets fields by name, private ones of base classes too, as the serializer does.
     /// </summary>
-    static T Set<T>(T target, params (string, object)[] fields)
+    static void Set(object target, params (string, object)[] fields)
     {
         foreach (var (name, value) in fields)
         {
-            var type = target.GetType();
-            while (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
-                type = type.BaseType;
-            type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+            FieldInfo field = null;
+            for (var type = target.GetType(); field == null; type = type.BaseType)
+                field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            field.SetValue(target, value);
         }
-        return target;
     }
 }
