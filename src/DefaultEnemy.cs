@@ -40,7 +40,8 @@ public class DefaultEnemy : Enemy
         // Runs first so a dead target is replaced before the chase step.
         base.Update();
 
-        ChaseStationTick();
+        if (targetStation != null)
+            ChaseStationTick();
     }
 
     void OnCollideWithStation(Collision col, Station s)

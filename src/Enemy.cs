@@ -42,12 +42,19 @@ public class Enemy : MonoBehaviour
     protected GameColor targetColor;
     protected Station targetStation;
 
+    private bool isDead;
+
     protected virtual void OnDamageTaken(float dmg)
     {
     }
 
     public void Die()
     {
+        // The object stays until the end of the frame, so later hits in it must not kill again.
+        if (isDead)
+            return;
+        isDead = true;
+
         // Drops with 60% chance. The int Random.Range(0, 3) gives 0 to 2, so materials needs three
         // entries.
         var dropma = Random.value;
@@ -97,7 +104,8 @@ public class Enemy : MonoBehaviour
 
     protected virtual void Update()
     {
-        if (!targetStation.Alive)
+        // Start leaves no target when no station was alive.
+        if (targetStation == null || !targetStation.Alive)
         {
             SetTarget();
         }

@@ -54,6 +54,8 @@ public class InGameState : IGameState
 
     public void OnExitState(IGameState newState)
     {
+        // A later game's stations are not this state's.
+        Station.OnStationDestruction -= OnStationDeath;
     }
 
     public void OnUpdate(float dt)

@@ -12,6 +12,6 @@ public class ResourceMaterial : MonoBehaviour
     void Update()
     {
         transform.Rotate(new Vector3(20, 5, 7) * Time.deltaTime);
-        transform.Translate(Vector3.one * Time.deltaTime * Random.Range(-1, 1));
+        transform.Translate(Vector3.one * Time.deltaTime * Random.Range(-1f, 1f));
     }
 }

@@ -221,9 +221,9 @@ public class Ship : MonoBehaviour
         var resource = col.transform.GetComponent<ResourceMaterial>();
         if(resource != null)
         {
-            // Bypasses the setter, so the pickup is not clamped and goes to the resource's colour,
-            // not the selected one.
-            repairGauge[(int)resource.Color] += resource.Amount;
+            // Bypasses the setter, so the pickup goes to the resource's colour, not the selected one,
+            // and is capped at maxRepairGauge.
+            repairGauge[(int)resource.Color] = Mathf.Min(repairGauge[(int)resource.Color] + resource.Amount, maxRepairGauge);
             Destroy(resource.gameObject);
         }
     }

@@ -164,7 +164,8 @@ public class GameTests
         Assert.Equal(18, red.Health);
 
         // The glue enemy sticks and drains its damage per second.
-        Object.Destroy(Find<EnemySpawner>().gameObject);
+        var spawner = Find<EnemySpawner>().gameObject;
+        spawner.SetActive(false);
         foreach (var enemy in Object.FindObjectsOfType<DefaultEnemy>())
             Object.Destroy(enemy.gameObject);
         RunUntil(() => red.Health < 18);
@@ -172,10 +173,17 @@ public class GameTests
         Run(50);
         Assert.Equal(health - 2, red.Health, 2);
 
-        // With no live station left, enemies remove themselves.
+        // With no live station left, enemies remove themselves, even one that has yet to start.
+        spawner.SetActive(true);
+        RunUntil(() => Find<DefaultEnemy>() != null);
         red.TakeDamage(20);
+        var stderr = Console.Error;
+        var errors = new StringWriter();
+        Console.SetError(errors);
         Run(1);
+        Console.SetError(stderr);
         Assert.Null(Find<Enemy>());
+        Assert.Empty(errors.ToString());
     }
 
     [Fact]
@@ -186,7 +194,12 @@ public class GameTests
         var deaths = 0;
         Enemy.OnEnemyDeath += e => deaths++;
         for (var i = 0; i < 20; i++)
-            Object.Instantiate(enemy).TakeDamage(3);
+        {
+            // Two bullets in one frame kill once.
+            var copy = Object.Instantiate(enemy);
+            copy.TakeDamage(3);
+            copy.TakeDamage(3);
+        }
         Run(1);
         Assert.Equal(20, deaths);
         Assert.InRange(Object.FindObjectsOfType<ResourceMaterial>().Length, 6, 18);
@@ -202,6 +215,8 @@ public class GameTests
             Object.Instantiate(enemy).Die();
         var material = Find<ResourceMaterial>();
         material.transform.position = ship.transform.position + new Vector3(0, 0, 5);
+        ship.RepairGaugeColor = material.Color;
+        ship.RepairGauge = 10;
         var gauge = ship.GetSpecificRepairGaugeAmount(material.Color);
         Run(30, KeyCode.W);
         Assert.Equal(gauge + material.Amount, ship.GetSpecificRepairGaugeAmount(material.Color));
@@ -249,6 +264,12 @@ public class GameTests
         Assert.False(Source("Theme").isPlaying);
         Assert.True(Source("GameOver").isPlaying);
         Assert.Equal("You survived 9.0 seconds", Find<Text>().text);
+
+        // Back in the menu, a new game ends only when its own stations are lost.
+        StateManager.CurrentGameState = new MainMenuState();
+        Play();
+        StationOf(GameColor.Red).TakeDamage(20);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
