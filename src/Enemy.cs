@@ -57,12 +57,12 @@ public class Enemy : MonoBehaviour
 
         // Drops with 60% chance. The int Random.Range(0, 3) gives 0 to 2, so materials needs three
         // entries.
-        var dropma = Random.value;
+        var dropRoll = Random.value;
 
-        if (dropma > 0.4)
+        if (dropRoll > 0.4)
         {
-            dropma = Random.Range(0, 3);
-            Instantiate(materials[(int)dropma], transform.position, transform.rotation);
+            dropRoll = Random.Range(0, 3);
+            Instantiate(materials[(int)dropRoll], transform.position, transform.rotation);
         }
 
         OnEnemyDeath?.Invoke(this);
