@@ -22,10 +22,10 @@ public class DefaultEnemy : Enemy
 
     private void SmoothRotationTick(Vector3 targetPoint)
     {
-        var relativePoint = Quaternion.LookRotation(targetPoint - transform.position);
+        var targetRotation = Quaternion.LookRotation(targetPoint - transform.position);
         // Slerp by 2·deltaTime covers part of the remaining angle each frame, so the turn eases in
         // rather than snapping.
-        transform.rotation = Quaternion.Slerp(transform.rotation, relativePoint, 2f * Time.deltaTime);
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, 2f * Time.deltaTime);
     }
 
     private void TranslationTick()

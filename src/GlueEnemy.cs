@@ -24,8 +24,8 @@ public class GlueEnemy : Enemy
 
     private void SmoothRotationTick(Vector3 targetPoint)
     {
-        var relativePoint = Quaternion.LookRotation(targetPoint - transform.position);
-        transform.rotation = Quaternion.Slerp(transform.rotation, relativePoint, 2f * Time.deltaTime);
+        var targetRotation = Quaternion.LookRotation(targetPoint - transform.position);
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, 2f * Time.deltaTime);
     }
 
     private void TranslationTick()
