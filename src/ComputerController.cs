@@ -40,10 +40,10 @@ public class ComputerController : PlayerController
         var xSpeed = Mathf.Clamp(Input.GetAxis("Mouse X"), -1f, 1f);
         // Negated by default, so moving the mouse up pitches the nose up.
         var ySpeed = Mathf.Clamp(Input.GetAxis("Mouse Y"), -1f, 1f) * (invertY ? 1 : -1);
-        var mouseSensitivity = new Vector2(xSpeed, ySpeed);
-        var mouseSensitivityFactor = mouseSensitivityCurve.Evaluate(mouseSensitivity.magnitude);
-        mouseSensitivity *= mouseSensitivityFactor;
-        return mouseSensitivity;
+        var mouseMovement = new Vector2(xSpeed, ySpeed);
+        var mouseSensitivityFactor = mouseSensitivityCurve.Evaluate(mouseMovement.magnitude);
+        mouseMovement *= mouseSensitivityFactor;
+        return mouseMovement;
     }
 
     protected override void ManageActionsInput()
