@@ -33,7 +33,7 @@ public class Bullet : MonoBehaviour
     void Update()
     {
         // Moves along local forward, which Ship aims with LookAt.
-        transform.Translate(new Vector3(0, 0, 1) * speed * Time.deltaTime);
+        transform.Translate(Vector3.forward * speed * Time.deltaTime);
 
         timer -= Time.deltaTime;
 
